@@ -1,0 +1,92 @@
+using System;
+
+namespace NETMdbTools
+{
+	public unsafe class NETMdbTable : IDisposable
+	{
+		public NETMdbTable()
+		{
+			this.column = new NETMdbColumn();
+			itr = (std.TableCursorHandle*)MdbLib.OperatorNew(4);
+			if (itr != null)
+				itr->_Ptr = null;
+			this.value = new NETMdbValue();
+		}
+
+		public void ClearTableColumns()
+		{
+			MdbLib.mdb_remove_all_columns(table);
+		}
+
+		public void LoadTableColumns()
+		{
+			MdbLib.mdb_read_columns(table);
+		}
+
+		public bool CursorNextItem()
+		{
+			int ret = MdbLib.mdb_fetch_row(table);
+			return (ret == 0) ? false : true;
+		}
+
+		public void CursorMoveFirst()
+		{
+			MdbLib.mdb_rewind_table(table);
+		}
+
+		public void LoadFromLib()
+		{
+			Name = new string(table->name);
+			IsSystem = (table->is_temp_table == 0) ? false : true;
+		}
+
+		public bool NextCol()
+		{
+			MdbLib.NextColumn((std.ColumnCursor*)itr);
+			if (itr->_Ptr == this.table->column._Myhead)
+			{
+				return false;
+			}
+			else
+			{
+				return true;
+			}
+		}
+
+		public NETMdbColumn GetCol()
+		{
+			column.column = &itr->_Ptr->_Myval;
+			column.LoadFromLib();
+
+			return column;
+		}
+
+		public string Name;
+		public bool IsSystem;
+		public CMdbLibTable* table;
+
+		protected virtual void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				IDisposable disposableColumn = column as IDisposable;
+				if (disposableColumn != null)
+					disposableColumn.Dispose();
+				MdbLib.OperatorDelete(itr);
+				IDisposable disposableValue = value as IDisposable;
+				if (disposableValue != null)
+					disposableValue.Dispose();
+			}
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		private NETMdbColumn column;
+		private std.TableCursorHandle* itr;
+		private NETMdbValue value;
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+
+namespace NETMdbTools
+{
+	public unsafe class NETMdbValue
+	{
+		public string Value;
+		public CMdbLibValue* value;
+		public IntPtr ptrvalue;
+
+		public int GetIntValue()
+		{
+			return MdbLib.ToInt(value);
+		}
+
+		public double GetDoubleValue()
+		{
+			return MdbLib.ToDouble(value);
+		}
+
+		public int GetLen()
+		{
+			return value->len;
+		}
+
+		public void LoadFromLib()
+		{
+			Value = new string(value->value);
+			IntPtr p = new IntPtr(value->value);
+			ptrvalue = p;
+		}
+	}
+}
