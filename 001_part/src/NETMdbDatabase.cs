@@ -6,7 +6,7 @@ namespace NETMdbTools
 	{
 		public NETMdbDatabase()
 		{
-			CMdbLibDatabase* memory = (CMdbLibDatabase*)MdbLib.OperatorNew(20);
+			CMdbLibDatabase* memory = (CMdbLibDatabase*)MdbLib.OperatorNew(sizeof(CMdbLibDatabase));
 			bool constructed = false;
 			try
 			{
@@ -19,10 +19,15 @@ namespace NETMdbTools
 					MdbLib.OperatorDelete(memory);
 			}
 			libdatabase->mdb = null;
-			itr = (std.DatabaseCursor*)MdbLib.OperatorNew(4);
+			itr = (std.DatabaseCursor*)MdbLib.OperatorNew(sizeof(std.DatabaseCursor));
 			if (itr != null)
 				itr->_Ptr = null;
 			table = new NETMdbTable();
+		}
+
+		public bool Open(string path)
+		{
+			return MdbLib.mdb_open(libdatabase, path);
 		}
 
 		public void Close()
@@ -41,6 +46,11 @@ namespace NETMdbTools
 			return (libdatabase->mdb == null) ? false : true;
 		}
 
+		public void MoveFirstTable()
+		{
+			itr->_Ptr = libdatabase->table_list._Myhead->_Next;
+		}
+
 		public bool MoveNextTable()
 		{
 			MdbLib.NextTable((std.TableCursor*)itr);
@@ -52,6 +62,17 @@ namespace NETMdbTools
 			table.table = &itr->_Ptr->_Myval;
 			table.LoadFromLib();
 			return table;
+		}
+
+		public NETMdbTable GetTableByName(string name)
+		{
+			MoveFirstTable();
+			do
+			{
+				if (GetTable().Name == name)
+					return table;
+			} while (MoveNextTable());
+			return null;
 		}
 
 		protected virtual void Dispose(bool disposing)

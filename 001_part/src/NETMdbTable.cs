@@ -7,7 +7,7 @@ namespace NETMdbTools
 		public NETMdbTable()
 		{
 			this.column = new NETMdbColumn();
-			itr = (std.TableCursorHandle*)MdbLib.OperatorNew(4);
+			itr = (std.TableCursorHandle*)MdbLib.OperatorNew(sizeof(std.TableCursorHandle));
 			if (itr != null)
 				itr->_Ptr = null;
 			this.value = new NETMdbValue();
@@ -40,6 +40,11 @@ namespace NETMdbTools
 			IsSystem = (table->is_temp_table == 0) ? false : true;
 		}
 
+		public void MoveFirstCol()
+		{
+			itr->_Ptr = this.table->column._Myhead->_Next;
+		}
+
 		public bool NextCol()
 		{
 			MdbLib.NextColumn((std.ColumnCursor*)itr);
@@ -59,6 +64,16 @@ namespace NETMdbTools
 			column.LoadFromLib();
 
 			return column;
+		}
+
+		public NETMdbValue GetValue(string columnName)
+		{
+			std.ColumnNode* node = this.table->column._Myhead->_Next;
+			while (node != this.table->column._Myhead && new string(node->_Myval.name) != columnName)
+				node = node->_Next;
+			value.value = &node->_Myval.value;
+			value.LoadFromLib();
+			return value;
 		}
 
 		public string Name;

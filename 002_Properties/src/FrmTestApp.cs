@@ -142,7 +142,7 @@ namespace NETMdbToolsTestApp
 
             if (col.IsBinary())
             {
-                if (col.GetType() == NETMdbColType.EXT_Memo)
+                if (col.GetType() == NETMdbColType.NETMdb_MEMO)
                 {
                     return val.Value;
                 }
@@ -318,34 +318,34 @@ namespace NETMdbToolsTestApp
         {
             switch( coltype)
             {
-                case NETMdbColType.Binary:
+                case NETMdbColType.NETMdb_BINARY:
                     return dao.DataTypeEnum.dbBinary;
-                case NETMdbColType.Boolean:
+                case NETMdbColType.NETMdb_BOOL:
                     return dao.DataTypeEnum.dbBoolean;
-                case NETMdbColType.Byte:
+                case NETMdbColType.NETMdb_BYTE:
                     return dao.DataTypeEnum.dbByte;
-                case NETMdbColType.Datetime:
+                case NETMdbColType.NETMdb_DATETIME:
                     return dao.DataTypeEnum.dbDate;
-                case NETMdbColType.Float8:
+                case NETMdbColType.NETMdb_DOUBLE:
                     return dao.DataTypeEnum.dbDouble;
-                case NETMdbColType.Float4:
+                case NETMdbColType.NETMdb_FLOAT:
                     return dao.DataTypeEnum.dbDouble;
-                case NETMdbColType.Int:
+                case NETMdbColType.NETMdb_INT:
                     return dao.DataTypeEnum.dbInteger;
-                case NETMdbColType.Long:
+                case NETMdbColType.NETMdb_LONGINT:
                     return dao.DataTypeEnum.dbLong;
-                case NETMdbColType.EXT_Memo:
+                case NETMdbColType.NETMdb_MEMO:
                     return dao.DataTypeEnum.dbMemo;
-                case NETMdbColType.Money:
+                case NETMdbColType.NETMdb_MONEY:
                     return dao.DataTypeEnum.dbCurrency;
-                case NETMdbColType.Numeric:
+                case NETMdbColType.NETMdb_NUMERIC:
                     return dao.DataTypeEnum.dbNumeric;
                 
-                case NETMdbColType.LongBinary:
+                case NETMdbColType.NETMdb_OLE:
                     return dao.DataTypeEnum.dbLongBinary;
-                case NETMdbColType.GUID:
+                case NETMdbColType.NETMdb_REPID:
                     return dao.DataTypeEnum.dbGUID;
-                case NETMdbColType.Text:
+                case NETMdbColType.NETMdb_TEXT:
                     return dao.DataTypeEnum.dbText;
             }
             return dao.DataTypeEnum.dbText;
