@@ -65,6 +65,7 @@ public class FrmTestAppTests : IDisposable
         tables.SelectedItem = "Orders";
         Assert.Equal(4, grid.Columns.Count);
         Assert.Equal(new[] { "100", "101", "102", "103" }, grid.Items.Cast<ListViewItem>().Select(i => i.Text));
+        tables.SelectedIndex = -1;
     }
 
     [Fact]
@@ -92,7 +93,8 @@ public class FrmTestAppTests : IDisposable
             Assert.Equal(14L, scalar("SELECT count(*) FROM pragma_table_info('Customers')"));
             Assert.Equal(3L, scalar("SELECT count(*) FROM Customers"));
             Assert.Equal(Enumerable.Range(1, 20).Select(b => (byte)b), (byte[])scalar("SELECT Photo FROM Customers WHERE ID = 1"));
-            Assert.Equal(1L, scalar("SELECT Visits IS NULL AND Rating IS NULL AND Joined IS NULL FROM Customers WHERE ID = 3"));
+            Assert.Equal(1L, scalar("SELECT Visits IS NULL AND Rating IS NULL AND Joined IS NULL"
+                + " AND Balance IS NULL AND Tag IS NULL AND Amount IS NULL FROM Customers WHERE ID = 3"));
             Assert.Equal(4L, scalar("SELECT count(*) FROM Orders"));
         }
         File.Delete(copy);

@@ -85,6 +85,10 @@ namespace NETMdbToolsTestApp
         private void CboTables_SelectedIndexChanged(object sender, EventArgs e)
         {
             NETMdbTable mdbt = mdbfile.GetTableByName(CboTables.Text);
+            if (mdbt == null)
+            {
+                return;
+            }
             mdbt.ClearTableColumns();
             mdbt.LoadTableColumns();
             LstData.Items.Clear();
@@ -282,6 +286,9 @@ namespace NETMdbToolsTestApp
                 case dao.DataTypeEnum.dbSingle:
                 case dao.DataTypeEnum.dbDouble:
                 case dao.DataTypeEnum.dbDate:
+                case dao.DataTypeEnum.dbCurrency:
+                case dao.DataTypeEnum.dbNumeric:
+                case dao.DataTypeEnum.dbGUID:
                     return true;
             }
             return false;
