@@ -28,7 +28,7 @@ namespace NETMdbTools
 	public unsafe struct CMdbLibDatabase
 	{
 		public void* mdb;
-		public std.SlotHandle table_list;
+		public std.TableList table_list;
 	}
 
 	// libmdb 1.0's own structs, as far as they are read here (64-bit layout)
@@ -78,8 +78,7 @@ namespace NETMdbTools
 			public CMdbLibColumn _Myval;
 		}
 
-		// the table list
-		public unsafe struct SlotHandle
+		public unsafe struct TableList
 		{
 			public TableNode* _Myhead;
 		}
@@ -89,19 +88,9 @@ namespace NETMdbTools
 			public ColumnNode* _Myhead;
 		}
 
-		public unsafe struct DatabaseCursor
-		{
-			public TableNode* _Ptr;
-		}
-
 		public unsafe struct TableCursor
 		{
 			public TableNode* _Ptr;
-		}
-
-		public unsafe struct TableCursorHandle
-		{
-			public ColumnNode* _Ptr;
 		}
 
 		public unsafe struct ColumnCursor

@@ -63,13 +63,13 @@ namespace NETMdbTools
 			itr->_Ptr = itr->_Ptr->_Next;
 		}
 
-		public static void FreeTableList(std.SlotHandle* list)
+		public static void FreeTableList(std.TableList* list)
 		{
 			ClearTableList(list);
 			OperatorDelete(list->_Myhead);
 		}
 
-		static void ClearTableList(std.SlotHandle* list)
+		static void ClearTableList(std.TableList* list)
 		{
 			std.TableNode* head = list->_Myhead;
 			while (head->_Next != head)

@@ -19,7 +19,7 @@ namespace NETMdbTools
 					MdbLib.OperatorDelete(memory);
 			}
 			libdatabase->mdb = null;
-			itr = (std.DatabaseCursor*)MdbLib.OperatorNew(sizeof(std.DatabaseCursor));
+			itr = (std.TableCursor*)MdbLib.OperatorNew(sizeof(std.TableCursor));
 			if (itr != null)
 				itr->_Ptr = null;
 			table = new NETMdbTable();
@@ -53,7 +53,7 @@ namespace NETMdbTools
 
 		public bool MoveNextTable()
 		{
-			MdbLib.NextTable((std.TableCursor*)itr);
+			MdbLib.NextTable(itr);
 			return (itr->_Ptr != libdatabase->table_list._Myhead) ? true : false;
 		}
 
@@ -82,7 +82,7 @@ namespace NETMdbTools
 				CMdbLibDatabase* database = libdatabase;
 				if (database != null)
 				{
-					MdbLib.FreeTableList((std.SlotHandle*)&database->table_list);
+					MdbLib.FreeTableList(&database->table_list);
 					MdbLib.OperatorDelete(database);
 				}
 				MdbLib.OperatorDelete(itr);
@@ -97,7 +97,7 @@ namespace NETMdbTools
 			GC.SuppressFinalize(this);
 		}
 
-		private std.DatabaseCursor* itr;
+		private std.TableCursor* itr;
 		private NETMdbTable table;
 		private CMdbLibDatabase* libdatabase;
 	}

@@ -7,7 +7,7 @@ namespace NETMdbTools
 		public NETMdbTable()
 		{
 			this.column = new NETMdbColumn();
-			itr = (std.TableCursorHandle*)MdbLib.OperatorNew(sizeof(std.TableCursorHandle));
+			itr = (std.ColumnCursor*)MdbLib.OperatorNew(sizeof(std.ColumnCursor));
 			if (itr != null)
 				itr->_Ptr = null;
 			this.value = new NETMdbValue();
@@ -47,7 +47,7 @@ namespace NETMdbTools
 
 		public bool NextCol()
 		{
-			MdbLib.NextColumn((std.ColumnCursor*)itr);
+			MdbLib.NextColumn(itr);
 			if (itr->_Ptr == this.table->column._Myhead)
 			{
 				return false;
@@ -101,7 +101,7 @@ namespace NETMdbTools
 		}
 
 		private NETMdbColumn column;
-		private std.TableCursorHandle* itr;
+		private std.ColumnCursor* itr;
 		private NETMdbValue value;
 	}
 }
