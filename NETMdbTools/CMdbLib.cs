@@ -19,7 +19,7 @@ namespace NETMdbTools
 	public unsafe struct CMdbLibTable
 	{
 		public sbyte* name;
-		public int is_temp_table;
+		public int is_system_table;
 		public std.ColumnList column;
 		internal MdbCatalogEntry* entry;
 		internal MdbTableDef* def;

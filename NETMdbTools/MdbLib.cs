@@ -105,7 +105,7 @@ namespace NETMdbTools
 				MdbCatalogEntry* entry = (MdbCatalogEntry*)catalog->pdata[i];
 				std.TableNode* node = (std.TableNode*)OperatorNew(sizeof(std.TableNode));
 				node->_Myval.name = entry->object_name;
-				node->_Myval.is_temp_table = libmdb.mdb_is_system_table(entry);
+				node->_Myval.is_system_table = libmdb.mdb_is_system_table(entry);
 				node->_Myval.entry = entry;
 				std.ColumnNode* columns = (std.ColumnNode*)OperatorNew(sizeof(std.ColumnNode));
 				columns->_Next = columns->_Prev = columns;

@@ -37,7 +37,7 @@ namespace NETMdbTools
 		public void LoadFromLib()
 		{
 			Name = new string(table->name);
-			IsSystem = (table->is_temp_table == 0) ? false : true;
+			IsSystem = (table->is_system_table == 0) ? false : true;
 		}
 
 		public void MoveFirstCol()
