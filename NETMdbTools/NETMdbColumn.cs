@@ -17,22 +17,22 @@ namespace NETMdbTools
 
 		public bool IsInt()
 		{
-			return ((column->columntype > 0 && column->columntype <= 4) || column->columntype == 15) ? true : false;
+			return ((GetType() >= NETMdbColType.NETMdb_BOOL && GetType() <= NETMdbColType.NETMdb_LONGINT) || GetType() == NETMdbColType.NETMdb_REPID) ? true : false;
 		}
 
 		public bool IsNumDec()
 		{
-			return ((column->columntype >= 5 && column->columntype <= 7) || column->columntype == 16) ? true : false;
+			return ((GetType() >= NETMdbColType.NETMdb_MONEY && GetType() <= NETMdbColType.NETMdb_DOUBLE) || GetType() == NETMdbColType.NETMdb_NUMERIC) ? true : false;
 		}
 
 		public bool IsBinary()
 		{
-			return (column->columntype == 9 || (10 < column->columntype && column->columntype <= 12)) ? true : false;
+			return (GetType() == NETMdbColType.NETMdb_BINARY || (NETMdbColType.NETMdb_TEXT < GetType() && GetType() <= NETMdbColType.NETMdb_MEMO)) ? true : false;
 		}
 
 		public bool IsDate()
 		{
-			return (column->columntype == 8) ? true : false;
+			return (GetType() == NETMdbColType.NETMdb_DATETIME) ? true : false;
 		}
 
 		public void LoadFromLib()
