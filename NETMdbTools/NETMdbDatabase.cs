@@ -79,11 +79,10 @@ namespace NETMdbTools
 		{
 			if (disposing)
 			{
-				CMdbLibDatabase* database = libdatabase;
-				if (database != null)
+				if (libdatabase != null)
 				{
-					MdbLib.FreeTableList(&database->table_list);
-					MdbLib.OperatorDelete(database);
+					MdbLib.FreeTableList(&libdatabase->table_list);
+					MdbLib.OperatorDelete(libdatabase);
 				}
 				MdbLib.OperatorDelete(itr);
 				if (table != null)

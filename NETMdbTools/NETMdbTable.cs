@@ -25,8 +25,7 @@ namespace NETMdbTools
 
 		public bool CursorNextItem()
 		{
-			int ret = MdbLib.mdb_fetch_row(table);
-			return (ret == 0) ? false : true;
+			return (MdbLib.mdb_fetch_row(table) == 0) ? false : true;
 		}
 
 		public void CursorMoveFirst()

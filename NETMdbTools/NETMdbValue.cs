@@ -26,8 +26,7 @@ namespace NETMdbTools
 		public void LoadFromLib()
 		{
 			Value = new string(value->value);
-			IntPtr p = new IntPtr(value->value);
-			ptrvalue = p;
+			ptrvalue = new IntPtr(value->value);
 		}
 	}
 }
