@@ -17,22 +17,22 @@ namespace NETMdbTools
 
 		public bool IsInt()
 		{
-			return ((GetType() >= NETMdbColType.NETMdb_BOOL && GetType() <= NETMdbColType.NETMdb_LONGINT) || GetType() == NETMdbColType.NETMdb_REPID) ? true : false;
+			return (GetType() >= NETMdbColType.NETMdb_BOOL && GetType() <= NETMdbColType.NETMdb_LONGINT) || GetType() == NETMdbColType.NETMdb_REPID;
 		}
 
 		public bool IsNumDec()
 		{
-			return ((GetType() >= NETMdbColType.NETMdb_MONEY && GetType() <= NETMdbColType.NETMdb_DOUBLE) || GetType() == NETMdbColType.NETMdb_NUMERIC) ? true : false;
+			return (GetType() >= NETMdbColType.NETMdb_MONEY && GetType() <= NETMdbColType.NETMdb_DOUBLE) || GetType() == NETMdbColType.NETMdb_NUMERIC;
 		}
 
 		public bool IsBinary()
 		{
-			return (GetType() == NETMdbColType.NETMdb_BINARY || (NETMdbColType.NETMdb_TEXT < GetType() && GetType() <= NETMdbColType.NETMdb_MEMO)) ? true : false;
+			return GetType() == NETMdbColType.NETMdb_BINARY || (NETMdbColType.NETMdb_TEXT < GetType() && GetType() <= NETMdbColType.NETMdb_MEMO);
 		}
 
 		public bool IsDate()
 		{
-			return (GetType() == NETMdbColType.NETMdb_DATETIME) ? true : false;
+			return GetType() == NETMdbColType.NETMdb_DATETIME;
 		}
 
 		public void LoadFromLib()

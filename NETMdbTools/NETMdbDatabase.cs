@@ -43,7 +43,7 @@ namespace NETMdbTools
 
 		public bool IsOpen()
 		{
-			return (libdatabase->mdb == null) ? false : true;
+			return libdatabase->mdb != null;
 		}
 
 		public void MoveFirstTable()
@@ -54,7 +54,7 @@ namespace NETMdbTools
 		public bool MoveNextTable()
 		{
 			MdbLib.NextTable(itr);
-			return (itr->_Ptr != libdatabase->table_list._Myhead) ? true : false;
+			return itr->_Ptr != libdatabase->table_list._Myhead;
 		}
 
 		public NETMdbTable GetTable()

@@ -25,7 +25,7 @@ namespace NETMdbTools
 
 		public bool CursorNextItem()
 		{
-			return (MdbLib.mdb_fetch_row(table) == 0) ? false : true;
+			return MdbLib.mdb_fetch_row(table) != 0;
 		}
 
 		public void CursorMoveFirst()
@@ -36,7 +36,7 @@ namespace NETMdbTools
 		public void LoadFromLib()
 		{
 			Name = new string(table->name);
-			IsSystem = (table->is_system_table == 0) ? false : true;
+			IsSystem = table->is_system_table != 0;
 		}
 
 		public void MoveFirstCol()
