@@ -9,7 +9,7 @@ using NETMdbTools;
 using NETMdbToolsTestApp;
 using Xunit;
 
-// The jobs through FrmTestApp's own handlers, on ../shared/sample.mdb (run under Xvfb)
+// FrmTestApp's own handlers, on tests/sample.mdb (run under Xvfb)
 public class FrmTestAppTests : IDisposable
 {
     readonly FrmTestApp form = new FrmTestApp();
